@@ -1,0 +1,21 @@
+// vc:2.2 - music not working with prefs change
+public class AudioTheme { 
+    private AudioTheme() { 
+        themeName_ = "defaultThemeName"; 
+    }
+    private string themeName_;
+    public string themeName {
+        get { return themeName_; }
+        set { themeName_ = value; }
+    }
+
+    public static AudioTheme themeFromName(string name) {
+        AudioTheme retVal = null;
+        
+        AudioTheme t = new
+            AudioTheme {themeName = name};
+        retVal = t;
+
+        return retVal;
+    }
+}
