@@ -16,6 +16,9 @@ public class MenuSelectorController : MonoBehaviour
 
     public UIButton infoButton;
     public UIPanel infoPanel;
+
+    public UIButton sessionsButton;
+    public UIPanel sessionsPanel;
     
     private Color activeColor_;
     private Color inactiveColor_;
@@ -34,6 +37,7 @@ public class MenuSelectorController : MonoBehaviour
         logPanel.gameObject.SetActiveRecursively(false);
         musicPanel.gameObject.SetActiveRecursively(false);
         infoPanel.gameObject.SetActiveRecursively(false);
+        sessionsPanel.gameObject.SetActiveRecursively(false);
         activatePage("courses");
     }
     
@@ -50,6 +54,8 @@ public class MenuSelectorController : MonoBehaviour
             panel = communityPanel;
         } else if (page == "info") {
             panel = infoPanel;
+        } else if (page == "sessions") {
+            panel = sessionsPanel;
         }
         return panel;
     }
@@ -93,6 +99,9 @@ public class MenuSelectorController : MonoBehaviour
 
             infoButton.renderer.material.color = (page == "info")?activeColor_:inactiveColor_;
             infoButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page=="info")?true:false);
+
+            sessionsButton.renderer.material.color = (page == "sessions")?activeColor_:inactiveColor_;
+            sessionsButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page=="sessions")?true:false);
         }
     }
     

@@ -251,6 +251,7 @@ public class WorkoutProcessor : MonoBehaviour {
                         subState_ = WorkoutProcessingSubState.begin;
 
                         notificationTarget.BroadcastMessage("workoutDidComplete", activeWorkout_, SendMessageOptions.DontRequireReceiver);
+                        WorkoutLog.logWorkout(activeWorkout_);
                         notificationTarget.BroadcastMessage("workoutDidEnd", activeWorkout_, SendMessageOptions.DontRequireReceiver);
 						
 						ApplicationController.DisplayInterstitalAds();

@@ -431,7 +431,7 @@ public class ApplicationController : MonoBehaviour {
     public void delayDidChange(int index)
     {
         exerciseDelay = index;
-        activeSession = WorkoutSessionLibrary.sharedManager.sessionWithDifficultyAndExerciseMode(UserOptionsManager.sharedManager.workoutLevel,
+        activeSession = WorkoutSessionLibrary.sharedManager.sessionWithDifficultyAndExerciseMode(UserOptionsManager.sharedManager.breathingDifficulty,
                                                                                      UserOptionsManager.sharedManager.exerciseModes);   
     }
     #endregion

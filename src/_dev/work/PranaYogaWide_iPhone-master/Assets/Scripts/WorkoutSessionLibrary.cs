@@ -193,6 +193,7 @@ public class WorkoutSessionLibrary
     private void init()
     {
         initCustomSessions();
+        initStockSessions();
 
         initialized_ = true;
     }

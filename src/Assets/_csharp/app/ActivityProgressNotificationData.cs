@@ -1,0 +1,5 @@
+public class ActivityProgressNotificationData {
+    public object data;
+    public float elapsedTime;
+    public float percentExerciseComplete;
+}
