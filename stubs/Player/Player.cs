@@ -31,7 +31,10 @@ public static class Player {
 
     // plays level 0 until it hands over to the main scene, then lets that scene start
     public static void start() {
-        Runtime.levelLoader = Scenes.build;
+        Runtime.levelLoader = delegate(int level) {
+            Console.WriteLine("level " + level + " at " + Runtime.time.ToString("0.00") + " s");
+            Scenes.build(level);
+        };
         Runtime.loadLevel(0);
         while (Runtime.loadedLevel == 0 && !Runtime.quit) {
             Runtime.frame();
@@ -46,6 +49,9 @@ public static class Player {
         }
         switch (w[0]) {
             case "send":
+                if (!find(w[1]).activeInHierarchy) {
+                    Console.WriteLine(w[1] + " is hidden: the tap does nothing");
+                }
                 find(w[1]).SendMessage(w[2], w.Length > 3 ? parse(w[3]) : null);
                 break;
             case "set":
@@ -75,6 +81,9 @@ public static class Player {
                 throw new ArgumentException("unknown command: " + w[0]);
         }
         Runtime.frame();
+        if (w[0] == "orient") {
+            Console.WriteLine("screen orientation " + Screen.orientation);
+        }
     }
 
     static object parse(string value) {
@@ -109,7 +118,7 @@ public static class Player {
         return found;
     }
 
-    // the object and its children as the screen would show them
+    // the object and its children as the screen would show them; a hidden object's children are not listed
     public static string show(GameObject go, string indent) {
         StringBuilder sb = new StringBuilder(indent + go.name + (go.activeInHierarchy ? "" : " (hidden)"));
         foreach (Component c in go.GetComponents<Component>()) {
@@ -119,7 +128,7 @@ public static class Player {
             }
         }
         sb.Append("\n");
-        for (int i = 0; i < go.transform.childCount; i++) {
+        for (int i = 0; go.activeInHierarchy && i < go.transform.childCount; i++) {
             sb.Append(show(go.transform.GetChild(i).gameObject, indent + "  "));
         }
         return sb.ToString();
