@@ -146,6 +146,7 @@ public class LogViewController : MonoBehaviour
     public void didSelectReset()
     {
         WorkoutLog.resetLog();
+        drawCalendar(currentCalendarDay_);
         updateVisual();
     }
     

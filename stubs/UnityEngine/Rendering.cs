@@ -39,16 +39,17 @@ namespace UnityEngine {
             pixels_ = new Color[w * h];
         }
 
+        // a coordinate outside the texture repeats it, as Unity's default wrap mode does
+        int index(int x, int y) {
+            return ((y % height + height) % height) * width + (x % width + width) % width;
+        }
+
         public void SetPixel(int x, int y, Color c) {
-            if (x >= 0 && y >= 0 && x < width && y < height) {
-                pixels_[y * width + x] = c;
-            }
+            pixels_[index(x, y)] = c;
         }
 
         public Color GetPixel(int x, int y) {
-            x = Math.Min(Math.Max(x, 0), width - 1);
-            y = Math.Min(Math.Max(y, 0), height - 1);
-            return pixels_[y * width + x];
+            return pixels_[index(x, y)];
         }
 
         public void SetPixels(Color[] colors) {

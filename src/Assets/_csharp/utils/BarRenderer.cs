@@ -194,7 +194,7 @@ public static class Barycentric {
 	public static bool isPointInTriangle(float x0, float y0,float x1, float y1, float x2, float y2, float vx, float vy, BarycentricUVW uvw) {
 
 		Barycentric.uvwFromPoint(x0, y0, x1, y1, x2, y2, vx, vy, uvw);
-		if (uvw.u < 0 || uvw.u >= 1 || uvw.v < 0 || uvw.v >= 1 || uvw.w < 0 || uvw.w >= 1) {
+		if (uvw.u < 0 || uvw.u >= 1 || uvw.v < 0 || uvw.v >= 1 || uvw.w < 0 || uvw.w >= 1 || uvw.u + uvw.v + uvw.w > 1.001f) {
 			return false;
 		}
         return true;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public static class BresenhamLine {
-    // draws line a->b, each point a thickness x thickness square, clipped to the texture (no Apply)
+    // draws line a->b, each point a thickness x thickness square (no Apply)
     public static void drawLineOnTexture(Texture2D tex, Line line, Color color, int thickness) {
         int x0 = Mathf.RoundToInt(line.a.x);
         int y0 = Mathf.RoundToInt(line.a.y);
@@ -26,11 +26,7 @@ public static class BresenhamLine {
         int start = -(thickness / 2);
         for (int j = start; j < start + thickness; j++) {
             for (int i = start; i < start + thickness; i++) {
-                int px = x + i;
-                int py = y + j;
-                if (px >= 0 && px < tex.width && py >= 0 && py < tex.height) {
-                    tex.SetPixel(px, py, color);
-                }
+                tex.SetPixel(x + i, y + j, color);
             }
         }
     }

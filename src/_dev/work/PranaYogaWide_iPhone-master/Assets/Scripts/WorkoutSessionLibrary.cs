@@ -219,22 +219,22 @@ public class WorkoutSessionLibrary
                 {
                     if (customSessions_[j].exercises[k].steps[l] is InhaleActivity)
                     {
-                        h2.Add("inhale", customSessions_[j].exercises[k].steps[l].ratio);
+                        h2["inhale"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                     
                     if (customSessions_[j].exercises[k].steps[l] is InhaleRetainActivity)
                     {
-                        h2.Add("inhaleretain", customSessions_[j].exercises[k].steps[l].ratio);
+                        h2["inhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                 
                     if (customSessions_[j].exercises[k].steps[l] is ExhaleActivity)
                     {
-                        h2.Add("exhale", customSessions_[j].exercises[k].steps[l].ratio);
+                        h2["exhale"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
 
                     if (customSessions_[j].exercises[k].steps[l] is ExhaleRetainActivity)
                     {
-                        h2.Add("exhaleretain", customSessions_[j].exercises[k].steps[l].ratio);
+                        h2["exhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                 }
                 
