@@ -61,10 +61,6 @@ namespace UnityEngine {
                 obj.destroyed_ = true;
             }
         }
-
-        public override string ToString() {
-            return name + " (" + GetType().Name + ")";
-        }
     }
 
     public sealed class GameObject : Object {
@@ -72,8 +68,6 @@ namespace UnityEngine {
         internal List<Component> components_ = new List<Component>();
         internal bool activeSelf_ = true;
         Transform transform_;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string n) {
             name = n;
@@ -172,7 +166,6 @@ namespace UnityEngine {
             return null;
         }
 
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value, SendMessageOptions options) {
             if (activeInHierarchy && !Runtime.deliver(this, method, value) && options == SendMessageOptions.RequireReceiver) {
@@ -180,9 +173,7 @@ namespace UnityEngine {
             }
         }
 
-        public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
-        public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string method, object value, SendMessageOptions options) {
             bool received = false;
             foreach (GameObject g in selfAndDescendants()) {
@@ -272,7 +263,6 @@ namespace UnityEngine {
         public Transform transform { get { return gameObject_.transform; } }
         public Renderer renderer { get { return gameObject_.renderer; } }
         public Animation animation { get { return gameObject_.animation; } }
-        public string tag { get { return gameObject_.tag; } }
 
         public T GetComponent<T>() where T : Component { return gameObject_.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject_.GetComponent(type); }

@@ -173,9 +173,6 @@ namespace UnityEngine {
             if (co.waitingFor is WWW) {
                 return ((WWW)co.waitingFor).isDone;
             }
-            if (co.waitingFor is Coroutine) {
-                return ((Coroutine)co.waitingFor).done;
-            }
             return frameCount >= co.resumeFrame && time >= co.resumeTime - 1e-6;
         }
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
     public struct Vector2 {
         public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Vector3 {
@@ -27,7 +26,6 @@ namespace UnityEngine {
     public struct Color {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() { return string.Format("RGBA({0:0.00}, {1:0.00}, {2:0.00}, {3:0.00})", r, g, b, a); }
     }
 
     public static class Mathf {
@@ -36,19 +34,17 @@ namespace UnityEngine {
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public const float PI = (float)Math.PI;
         public static int Abs(int v) { return Math.Abs(v); }
-        public static float Abs(float v) { return Math.Abs(v); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
     }
 
     public static class Time {
         public static float deltaTime = 0.02f;
-        public static float time { get { return (float)Runtime.time; } }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
     public enum Space { World, Self }
