@@ -10,7 +10,8 @@ public class WorkoutTests : AppTest {
     [Fact]
     public void AWorkoutPlaysEveryPoseAndIsLoggedOnceWhenItCompletes() {
         launch();
-        run("send Application beginButtonWasSelected", "wait 3");
+        page("Log");
+        run("send MenuBar didSelectMenuTitle", "wait 2", "send Application beginButtonWasSelected", "wait 3");
         Assert.Equal("squat_inhale", clip);
         Assert.Equal("inhale", get<SuperSprite>("AnatomicalIndicator").playingAnim);
         Assert.False(get<PackedSprite>("lungs").reversed);

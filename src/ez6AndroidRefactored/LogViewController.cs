@@ -140,6 +140,7 @@ public class LogViewController : MonoBehaviour
     
     public void panelDidBecomeActive(UIPanel panel) 
     {
+        if (months_ != null) drawCalendar(currentCalendarDay_);
         updateVisual();
     }
     
