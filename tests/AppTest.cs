@@ -61,7 +61,7 @@ public abstract class AppTest : IDisposable {
     // the calendar cell (DayNumbers or DayCounts) at an index, or of a day of the month shown
     protected static SpriteText cell(string row, int i) => Player.find(row).transform.FindChild((i / 7).ToString() + (i % 7)).GetComponent<SpriteText>();
 
-    protected static string key(DateTime d) => d.Day.ToString() + d.Month + d.Year;
+    protected static string key(DateTime d) => d.Day.ToString("00") + d.Month + d.Year;
 
     protected static SpriteText day(string row, DateTime d) => cell(row, (int)new DateTime(d.Year, d.Month, 1).DayOfWeek + d.Day - 1);
 

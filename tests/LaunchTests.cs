@@ -7,6 +7,7 @@ public class LaunchTests : AppTest {
     public void LaunchShowsTheRemoteImageThenLoadsTheLevelForTheAspect() {
         byte[] png = Convert.FromHexString("89504E470D0A1A0A0000000D4948445200000140000000F0080200000000000000");
         serve(200, null, png);
+        PlayerPrefs.SetString("last_run_date_universal_yoga", "13.12.2026 10:00:00");    // saved under another culture
         Runtime.reset();
         Runtime.levelLoader = Scenes.build;
         Runtime.loadLevel(0);

@@ -46,6 +46,7 @@ public class SessionTests : AppTest {
     public void TheLibraryKeepsCustomSessionsAcrossARestart() {
         launch();
         WorkoutSession evening = library.createNewSession("Evening");
+        Assert.False(evening.isStock);
         library.addExerciseToSession(evening);
         library.persistCustomSessions();
         library.createNewSession("Temp");
@@ -58,6 +59,9 @@ public class SessionTests : AppTest {
         Assert.Equal("2,3", ratios(back.exercises[0]));
         Assert.Equal("2,2", ratios(back.exercises[1]));
         Assert.DoesNotContain(saved, s => s.name == "Temp");
+        while (saved.Count > 0) library.deleteCustomSessionAtIndex(0);
+        page("Sessions");
+        Assert.Equal(0, get<UIScrollList>("patternScrollList").Count);
     }
 
     [Fact]
@@ -67,5 +71,6 @@ public class SessionTests : AppTest {
         Assert.Equal(new[] { "1 : 2 : 2", "1 : 3 : 2", "1 : 4 : 2" }, library.stockIntermediateSessions().ConvertAll(s => s.name));
         Assert.Equal(new[] { "1 : 3 : 2 : 1", "1 : 4 : 2 : 1" }, library.stockAdvancedSessions().ConvertAll(s => s.name));
         Assert.Equal("1,4,2,1", ratios(library.stockAdvancedSessions()[1].exercises[0]));
+        Assert.Equal("squat", library.stockYogaSession().exercises[0].name);
     }
 }

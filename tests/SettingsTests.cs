@@ -7,6 +7,7 @@ public class SettingsTests : AppTest {
 
     [Fact]
     public void SettingsChangeLabelsAndSessionAndStayAfterARestart() {
+        options.language = "espanol";    // saved, but not offered in free mode
         launch();
         page("Music");
         run("send musicPanel musicDidSelectRightButton", "send musicPanel languageDidSelectRightButton", "send musicPanel sceneDidSelectRightButton",

@@ -25,6 +25,7 @@ public class InfoViewController : MonoBehaviour
     private const float SCROLLDISTANCE = 0.07f;
     private UIPanel activePanel_;
     private List<Dictionary<string, string>> blogPosts;
+    private bool blogLoading_ = false;
     private string lastLanguage_ = string.Empty;
     
     public void Start()
@@ -75,7 +76,7 @@ public class InfoViewController : MonoBehaviour
     private void activatePage(string page)
     {
         UIPanel panel = panelForPage(page);
-        if (activePanel_ != panel) {
+        if (panel != null && activePanel_ != panel) {
             if (activePanel_ != null) {
                 activePanel_.gameObject.SetActiveRecursively(false);
             }
@@ -135,7 +136,8 @@ public class InfoViewController : MonoBehaviour
 
     public void didSelectBlog() 
     {
-        if (blogPosts.Count == 0) {
+        if (blogPosts.Count == 0 && !blogLoading_) {
+            blogLoading_ = true;
             InteractiveRSSUtility utility = GameObject.Find ("rssObject").GetComponent<InteractiveRSSUtility>();
             utility.getRSSUpdates("http://www.seltadex.com/blog?format=feed&type=rss",
                                   0, 
@@ -183,6 +185,7 @@ public class InfoViewController : MonoBehaviour
     {
        string line = string.Empty;
        string[] chunks = text.Split(' ');
+       list.ClearList(true);
        
        foreach (string chunk in chunks) {
            if ((chunk == "<br>") || ((line + " " + chunk).Length > charsPerLine)) {
@@ -240,6 +243,7 @@ public class InfoViewController : MonoBehaviour
     private void feedsDidFinish(List<Dictionary<string, string>> feeds) 
     {
         blogPosts = feeds;
+        blogLoading_ = false;
         
         // add values to the scroller
         UIScrollList scroller = blogPanel.transform.FindChild("TextScroller").GetComponent<UIScrollList>();
@@ -263,6 +267,7 @@ public class InfoViewController : MonoBehaviour
         Dictionary<string, string> tmp = new Dictionary<string, string>();
         tmp["error"] = error;
         blogPosts.Add (tmp);
+        blogLoading_ = false;
         
         UIScrollList scroller = blogPanel.transform.FindChild("TextScroller").GetComponent<UIScrollList>();
         

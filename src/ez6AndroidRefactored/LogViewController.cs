@@ -80,7 +80,7 @@ public class LogViewController : MonoBehaviour
                         if (word < (int)firstDayOfCurrentMonth.DayOfWeek) {
                             int offset = (int)(firstDayOfCurrentMonth.DayOfWeek) - word;
                             DateTime aDay = firstDayOfCurrentMonth.AddDays(-offset);
-                            string dateKey = aDay.Day.ToString() + aDay.Month.ToString() + aDay.Year.ToString();
+                            string dateKey = aDay.Day.ToString("00") + aDay.Month.ToString() + aDay.Year.ToString();
                             numberTarget.GetComponent<SpriteText>().Text = aDay.Day.ToString();
                             numberTarget.GetComponent<SpriteText>().renderer.material.color = new Color(orig.r, orig.g, orig.b, 0.2f);
                             
@@ -93,7 +93,7 @@ public class LogViewController : MonoBehaviour
                             
                             // after the month
                             DateTime aDay = secondDayOfCurrentMonth.AddDays(offsetCount - 1);
-                            string dateKey = aDay.Day.ToString() + aDay.Month.ToString() + aDay.Year.ToString();
+                            string dateKey = aDay.Day.ToString("00") + aDay.Month.ToString() + aDay.Year.ToString();
                             countTarget.GetComponent<SpriteText>().Text = WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString()=="0"?string.Empty:WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString();
                         }
                     } else {
@@ -101,7 +101,7 @@ public class LogViewController : MonoBehaviour
                         numberTarget.GetComponent<SpriteText>().renderer.material.color = new Color(orig.r, orig.g, orig.b, 1.0f);
                         
                         DateTime aDay = firstDayOfCurrentMonth.AddDays(counter).AddDays(-1);
-                        string dateKey = aDay.Day.ToString() + aDay.Month.ToString() + aDay.Year.ToString();
+                        string dateKey = aDay.Day.ToString("00") + aDay.Month.ToString() + aDay.Year.ToString();
                         countTarget.GetComponent<SpriteText>().Text = WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString()=="0"?string.Empty:WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString();
 
                     }

@@ -96,6 +96,7 @@ public class MenuSelectorController : MonoBehaviour
             musicButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page=="music")?true:false);
             
             communityButton.renderer.material.color = (page == "community")?activeColor_:inactiveColor_;
+            communityButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page=="community")?true:false);
 
             infoButton.renderer.material.color = (page == "info")?activeColor_:inactiveColor_;
             infoButton.transform.FindChild("selIndicator").gameObject.SetActiveRecursively((page=="info")?true:false);

@@ -224,7 +224,7 @@ public static class Scenes {
         GameObject menuPanel = inactive(obj("menuPanel", menuBar));
         menuPanel.AddComponent<UIPanel>();
         MenuSelectorController menu = fill(menuPanel.AddComponent<MenuSelectorController>());
-        foreach (UIButton button in new UIButton[] { menu.coursesButton, menu.logButton, menu.musicButton, menu.infoButton, menu.sessionsButton }) {
+        foreach (UIButton button in new UIButton[] { menu.coursesButton, menu.logButton, menu.musicButton, menu.communityButton, menu.infoButton, menu.sessionsButton }) {
             obj("selIndicator", button.gameObject).AddComponent<Renderer>();
         }
         GameObject stringItem = prefab("stringItem", typeof(UIListItem));

@@ -31,6 +31,7 @@ namespace UnityEngine {
     public static class Mathf {
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public const float PI = (float)Math.PI;
         public static int Abs(int v) { return Math.Abs(v); }

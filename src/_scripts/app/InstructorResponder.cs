@@ -155,7 +155,7 @@ public class InstructorResponder : MonoBehaviour {
 			{
 				if(this.currentExerciseDef_.exhaleAnim != string.Empty)
 				{		
-					int dir = this.currentExerciseDef_.exhaleAnimDirection * -1;
+					int dir = (this.currentExerciseDef_.exhale2Anim != string.Empty ? this.currentExerciseDef_.exhale2AnimDirection : this.currentExerciseDef_.exhaleAnimDirection) * -1;
 					string animName = (this.currentExerciseDef_.exhale2Anim != string.Empty ? this.currentExerciseDef_.exhale2Anim : this.currentExerciseDef_.exhaleAnim);
 					this.characterModel.animation[animName].speed = dir * ((this.characterModel.animation[animName].length) / reverseDuration);
 					this.characterModel.animation[animName].wrapMode = WrapMode.Loop;	
@@ -447,7 +447,7 @@ public class InstructorResponder : MonoBehaviour {
 		
 		this.characterModel.animation[exhale2].speed = speed;
 		this.characterModel.animation[exhale2].wrapMode = WrapMode.Loop;
-		this.characterModel.animation[exhale2].time = this.characterModel.animation[exhale].length;
+		this.characterModel.animation[exhale2].time = this.characterModel.animation[exhale2].length;
 		this.characterModel.animation.Play(exhale2);
 		yield return new WaitForSeconds(3.2f);
 		
@@ -487,7 +487,7 @@ public class InstructorResponder : MonoBehaviour {
 		
 		this.characterModel.animation[exhale2].speed = speed;
 		this.characterModel.animation[exhale2].wrapMode = WrapMode.Loop;
-		this.characterModel.animation[exhale2].time = this.characterModel.animation[exhale].length;
+		this.characterModel.animation[exhale2].time = this.characterModel.animation[exhale2].length;
 		this.characterModel.animation.Play(exhale2);
 		yield return new WaitForSeconds(3.2f);
 		

@@ -36,7 +36,7 @@ public class WorkoutLog : MonoBehaviour {
     public static void logWorkout (Workout workout) {
 
         JsonData log = getLogData ();
-        string key = DateTime.Today.Day.ToString () + DateTime.Today.Month.ToString () + DateTime.Today.Year.ToString ();
+        string key = DateTime.Today.Day.ToString ("00") + DateTime.Today.Month.ToString () + DateTime.Today.Year.ToString ();
         log [key] = getCurrentCount (key, log) + 1;
 
         string json = JsonMapper.ToJson (log);

@@ -153,6 +153,7 @@ public class WorkoutProcessor : MonoBehaviour {
                 notificationTarget.BroadcastMessage("workoutExercisePrePhaseDidBegin", activeExercise_, SendMessageOptions.DontRequireReceiver);
                 subState_ = WorkoutProcessingSubState.preexercise;
                 delayTimer_ = activeExercise_.preExerciseDuration;
+                exerciseDuration_ = activeExercise_.duration();
             } else if (activeStepWaitingToBegin_ == true) {
                 activeStepWaitingToBegin_ = false;	
                 elapsedStepTime_ = Time.deltaTime;
@@ -314,6 +315,7 @@ public class WorkoutProcessor : MonoBehaviour {
         if (state_ == WorkoutProcessingState.inprocess) {
             notificationTarget.BroadcastMessage ("workoutDidPause", activeWorkout_, SendMessageOptions.DontRequireReceiver);
             activeStep_ = null;
+            activeStepWaitingToBegin_ = false;
             totalElapsedTime_ -= elapsedExerciseTime_;
 			
             state_ = WorkoutProcessingState.paused;
@@ -367,6 +369,7 @@ public class WorkoutProcessor : MonoBehaviour {
         if (state_ == WorkoutProcessingState.inprocess || state_ == WorkoutProcessingState.paused) {
             state_ = WorkoutProcessingState.stopped;
             subState_ = WorkoutProcessingSubState.begin;
+            value = true;
 			
             notificationTarget.BroadcastMessage ("workoutDidStop", activeWorkout_, SendMessageOptions.DontRequireReceiver);
             notificationTarget.BroadcastMessage ("workoutDidEnd", activeWorkout_, SendMessageOptions.DontRequireReceiver);

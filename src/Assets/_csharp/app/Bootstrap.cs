@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using LitJson;
 
 public class Bootstrap : MonoBehaviour {
@@ -84,7 +85,8 @@ public class Bootstrap : MonoBehaviour {
 		string url = string.Empty;
 		
 		DateTime now = DateTime.UtcNow;
-		DateTime last = DateTime.Parse(PlayerPrefs.GetString("last_run_date_"+appName,"1/1/2011")); 
+		DateTime last;
+		DateTime.TryParse(PlayerPrefs.GetString("last_run_date_"+appName,"1/1/2011"), CultureInfo.InvariantCulture, DateTimeStyles.None, out last); 
 		
 		TimeSpan span = new TimeSpan( now.DayOfYear - last.DayOfYear,
                      							now.Hour - last.Hour,
@@ -94,7 +96,7 @@ public class Bootstrap : MonoBehaviour {
 		if(url.Length > 0) {
 			timeOutWWW = true;
 			www = new WWW(url);
-			yield return www;
+			while(timeOutWWW && !www.isDone) yield return null;
 			timeOutWWW = false;
 			if(timeSpentOnWWW < 4 && www.error == null && !www.text.Contains("<html>") && !isErrorImage(www.texture)) {
 				remoteMessaging.SetActive(true);
@@ -102,12 +104,13 @@ public class Bootstrap : MonoBehaviour {
 				yield return new WaitForSeconds(4.5f);
 				remoteMessaging.SetActive (false);
 			}
+			www.Dispose();
 		}
 		
 		
 		
 		// record the date we ran the program
-		PlayerPrefs.SetString("last_run_date_"+appName, DateTime.UtcNow.ToString());
+		PlayerPrefs.SetString("last_run_date_"+appName, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
 		yield return new WaitForSeconds(1.0f);
 		float w = Mathf.Min(Screen.width,Screen.height);
 		float h = Mathf.Max(Screen.width,Screen.height);

@@ -12,7 +12,7 @@ public class InteractiveRSSUtility : MonoBehaviour {
     }
 
     private IEnumerator fetchFeed(string url, int maxItems, Action<List<Dictionary<string, string>>> onFinish, Action<string> onError) {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
 
         if (www.error != null) {

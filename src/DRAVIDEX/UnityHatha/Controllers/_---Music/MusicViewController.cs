@@ -52,7 +52,7 @@ public class MusicViewController : MonoBehaviour
 			languageChoices_.Add( "francais" );
 			languageChoices_.Add( "nederlandse" );
 			languageChoices_.Add( "italiano" );
-			langIdx_ = languageIndexFromName(UserOptionsManager.sharedManager.language);
+			langIdx_ = Mathf.Max(0, languageIndexFromName(UserOptionsManager.sharedManager.language));
 			languageValue.Text = languageChoices_[langIdx_];
 		
 			chimeAtEnd.SetToggleState(UserOptionsManager.sharedManager.chimeAtEndOfWorkout==1?"Checked":"Unchecked");

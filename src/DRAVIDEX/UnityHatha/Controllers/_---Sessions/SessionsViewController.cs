@@ -19,7 +19,7 @@ public class SessionsViewController : MonoBehaviour
 			workouts_ = new List<Workout>();
 			foreach (WorkoutSession s in WorkoutSessionLibrary.sharedManager.customSessions())
 				workouts_.Add(WorkoutManager.sharedManager.createWorkout(s, null));
-			updatePatterns();
+			if (workouts_.Count > 0) updatePatterns();
 			
 			workoutLabel.Text = "My Daily Workout";
 		}

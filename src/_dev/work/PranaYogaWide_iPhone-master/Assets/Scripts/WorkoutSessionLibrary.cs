@@ -149,7 +149,7 @@ public class WorkoutSessionLibrary
             session.scratchName = info["scratch_name"].ToString();
         }
 
-        if (info.ContainsKey("stock"))
+        if (info.ContainsKey("stock") && (bool)info["stock"])
         {
             session.isStock = true;
             
@@ -351,6 +351,7 @@ public class WorkoutSessionLibrary
         stockBeginnerSessions_      = new List<WorkoutSession>();
         stockIntermediateSessions_  = new List<WorkoutSession>();
         stockAdvancedSessions_      = new List<WorkoutSession>();
+        stockYogaEasySession_       = createStockYogaEasySession();
 
         stockBeginnerSessions_.Add(sessionWithHash(iTween.Hash( "stock",     true
                                                                , "stock-id",  1
