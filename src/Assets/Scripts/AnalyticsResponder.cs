@@ -21,11 +21,9 @@ public class AnalyticsResponder : MonoBehaviour {
 	}
 
 	public void Start () {
-		platform_								= "unknown";
-
 		platform_								= "android";
 
-		controller_								= ((ApplicationController)GameObject.Find("Application").GetComponent("ApplicationController"));
+		controller_								= (ApplicationController)GameObject.Find("Application").GetComponent("ApplicationController");
 		soundPacks_								= controller_.soundPacks;
 	}
 

@@ -133,7 +133,6 @@ public class InstructorResponder : MonoBehaviour {
 			
 			if(this.currentExerciseDef_.preExerciseAnim != string.Empty)
 			{
-				int dir = this.currentExerciseDef_.preAnimDirection;
 				this.characterModel.animation[this.currentExerciseDef_.preExerciseAnim].speed = 1.0f * (this.characterModel.animation[this.currentExerciseDef_.preExerciseAnim].length / (ex.preExerciseDuration / 2.0f));
 				this.characterModel.animation[this.currentExerciseDef_.preExerciseAnim].wrapMode = WrapMode.Loop;
 				this.characterModel.animation[this.currentExerciseDef_.preExerciseAnim].time = 0.0f;
@@ -254,7 +253,7 @@ public class InstructorResponder : MonoBehaviour {
 	}
 	
 	private void workoutDidComplete(Workout ev) {
-		iTween.MoveTo(Camera.mainCamera.gameObject, iTween.Hash("time", (float)(1.5f), "position",this.currentExerciseDef_.positions[0].position, "easetype", iTween.EaseType.easeInOutSine, "oncompletetarget", this.gameObject, "oncomplete", "onCameraMoveComplete"));
+		iTween.MoveTo(Camera.mainCamera.gameObject, iTween.Hash("time", 1.5f, "position",this.currentExerciseDef_.positions[0].position, "easetype", iTween.EaseType.easeInOutSine, "oncompletetarget", this.gameObject, "oncomplete", "onCameraMoveComplete"));
 		iTween.RotateTo(Camera.mainCamera.gameObject, iTween.Hash("time", 1.5f, "rotation",this.currentExerciseDef_.positions[0].rotation.eulerAngles, "easetype", iTween.EaseType.easeInOutSine));
 	
 		
@@ -285,7 +284,7 @@ public class InstructorResponder : MonoBehaviour {
 		this.characterModel.animation.Play("idle");
 		
 		iTween.Stop(Camera.main.gameObject);
-		iTween.MoveTo(Camera.mainCamera.gameObject, iTween.Hash("time", (float)(1.5f), "position",this.currentExerciseDef_.positions[0].position, "easetype", iTween.EaseType.easeInOutSine, "oncompletetarget", this.gameObject, "oncomplete", "onCameraMoveComplete"));
+		iTween.MoveTo(Camera.mainCamera.gameObject, iTween.Hash("time", 1.5f, "position",this.currentExerciseDef_.positions[0].position, "easetype", iTween.EaseType.easeInOutSine, "oncompletetarget", this.gameObject, "oncomplete", "onCameraMoveComplete"));
 		iTween.RotateTo(Camera.mainCamera.gameObject, iTween.Hash("time", 1.5f, "rotation",this.currentExerciseDef_.positions[0].rotation.eulerAngles, "easetype", iTween.EaseType.easeInOutSine));
 	}
 

@@ -62,9 +62,7 @@ public class WorkoutSessionLibrary
             init();
 
            
-        WorkoutSession ss = sessionWithDifficultyAndExerciseMode(UserOptionsManager.sharedManager.breathingDifficulty, UserOptionsManager.sharedManager.exerciseModes);
-
-        return ss;
+        return sessionWithDifficultyAndExerciseMode(UserOptionsManager.sharedManager.breathingDifficulty, UserOptionsManager.sharedManager.exerciseModes);
 
     }
 

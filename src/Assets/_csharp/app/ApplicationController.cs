@@ -170,7 +170,7 @@ public class ApplicationController : MonoBehaviour {
 
         initApplicationSettings();
 
-        workoutProcessor_ = (WorkoutProcessor)base.gameObject.AddComponent("WorkoutProcessor");
+        workoutProcessor_ = (WorkoutProcessor)gameObject.AddComponent("WorkoutProcessor");
         workoutProcessor_.notificationTarget = notificationTarget;
 
         //kernel

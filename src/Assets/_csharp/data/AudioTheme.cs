@@ -10,12 +10,6 @@ public class AudioTheme {
     }
 
     public static AudioTheme themeFromName(string name) {
-        AudioTheme retVal = null;
-        
-        AudioTheme t = new
-            AudioTheme {themeName = name};
-        retVal = t;
-
-        return retVal;
+        return new AudioTheme {themeName = name};
     }
 }

@@ -126,8 +126,7 @@ public class BarRenderer {
                 line.b.x = Mathf.RoundToInt((loc * duration_x)) + start_x; 			// ---- (0 to texture.width*scale) + padding
 
                 //----
-                Color colorOriginal =  Helper.colorForActivity(skin_, step);
-                Color color = colorOriginal;
+                Color color = Helper.colorForActivity(skin_, step);
                 color.a = 1.0f;
                 BresenhamLine.drawLineOnTexture(texture_, line, color, thickness_);
                 line.a.x = line.b.x;

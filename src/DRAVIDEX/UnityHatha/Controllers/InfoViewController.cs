@@ -189,7 +189,7 @@ public class InfoViewController : MonoBehaviour
        
        foreach (string chunk in chunks) {
            if ((chunk == "<br>") || ((line + " " + chunk).Length > charsPerLine)) {
-               UIListItem t = (UIListItem)list.CreateItem(stringItemPrefab, line.Trim());
+               list.CreateItem(stringItemPrefab, line.Trim());
                if (chunk != "<br>") {
                    line = chunk;
                } else {
@@ -201,7 +201,7 @@ public class InfoViewController : MonoBehaviour
        }
        // add the last line
        if (line.Length > 0) {
-           UIListItem t = (UIListItem)list.CreateItem(stringItemPrefab, line.Trim());
+           list.CreateItem(stringItemPrefab, line.Trim());
        }
     }
     
@@ -271,7 +271,7 @@ public class InfoViewController : MonoBehaviour
         
         UIScrollList scroller = blogPanel.transform.FindChild("TextScroller").GetComponent<UIScrollList>();
         
-        UIListItem item = (UIListItem)scroller.CreateItem(stringItemPrefab, language.blogError);
+        scroller.CreateItem(stringItemPrefab, language.blogError);
         scroller.RepositionItems();   
     }
     

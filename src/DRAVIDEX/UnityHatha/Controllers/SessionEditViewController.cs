@@ -120,10 +120,10 @@ public class SessionEditViewController : MonoBehaviour
 			for (int i=0;_idx==-1 && i < activeExercise_.steps.Count; i++)
 			{
 				// set the ratio based on type found
-				if (type=="inhale" && (activeExercise_.steps[i] as InhaleActivity) != null) { int r = ratio;  activeExercise_.steps[i].ratio = r; _idx=r; }
-				if (type=="inhaleretain" && (activeExercise_.steps[i] as InhaleRetainActivity) != null) { int r = ratio;  activeExercise_.steps[i].ratio = r; _idx=r; }
-				if (type=="exhale" && (activeExercise_.steps[i] as ExhaleActivity) != null) {int r = ratio;activeExercise_.steps[i].ratio=r; _idx=r;};
-				if (type=="exhaleretain" && (activeExercise_.steps[i] as ExhaleRetainActivity) != null) {int r = ratio; activeExercise_.steps[i].ratio = r; _idx=r;}
+				if (type=="inhale" && (activeExercise_.steps[i] as InhaleActivity) != null) { activeExercise_.steps[i].ratio = ratio; _idx=ratio; }
+				if (type=="inhaleretain" && (activeExercise_.steps[i] as InhaleRetainActivity) != null) { activeExercise_.steps[i].ratio = ratio; _idx=ratio; }
+				if (type=="exhale" && (activeExercise_.steps[i] as ExhaleActivity) != null) {activeExercise_.steps[i].ratio=ratio; _idx=ratio;};
+				if (type=="exhaleretain" && (activeExercise_.steps[i] as ExhaleRetainActivity) != null) {activeExercise_.steps[i].ratio = ratio; _idx=ratio;}
 				if (_idx!=-1) {		
 					activeExercise_.steps[i].duration=activeExercise_.steps[i].ratio*1.25f;
 				}
@@ -184,8 +184,8 @@ public class SessionEditViewController : MonoBehaviour
 		private void updateUI()
 		{
 			sessionLabel.Text = sessionName_ + " - Exercise " + exerciseNum_;
-			durationLabel.Text = durations_[durationIdx_].ToString() + " minutes";
-			pauseDurationLabel.Text = pauseDurations_[pauseIdx_].ToString() + " seconds";
+			durationLabel.Text = durations_[durationIdx_] + " minutes";
+			pauseDurationLabel.Text = pauseDurations_[pauseIdx_] + " seconds";
 			inhaleCountLabel.Text = inhaleCounts_[inhaleIdx_];
 			inhaleRetainCountLabel.Text = inhaleRetainCounts_[inhaleRetainIdx_];
 			exhaleCountLabel.Text = exhaleCounts_[exhaleIdx_];

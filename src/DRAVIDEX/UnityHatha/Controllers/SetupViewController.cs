@@ -101,7 +101,6 @@ public class SetupViewController : MonoBehaviour {
         if(!poseDetailViewVisible_) {
             poseDetailViewVisible_= true;
 
-            int easier                                      = (UserOptionsManager.sharedManager.exerciseModes[currentPoseIndex_] == 0) ? 7 : 0;
             UIScrollList sl                                 = gameObject.transform.FindChild("ExerciseDetail").FindChild("TextScroller").GetComponent<UIScrollList>();
             sl.ClearList(true);
             
@@ -277,7 +276,7 @@ public class SetupViewController : MonoBehaviour {
         foreach (string thisWord in wordArray) {
             if (thisWord == "<br>" || (currentLineText+" "+thisWord).Length > charsPerLine) {
                 currentLineText         = currentLineText.Trim();
-                UIListItem newItem      = list.CreateItem(stringItemPrefab, currentLineText) as UIListItem;
+                list.CreateItem(stringItemPrefab, currentLineText);
                 if (thisWord != "<br>") {
                     currentLineText = thisWord;
                 } else {
@@ -290,7 +289,7 @@ public class SetupViewController : MonoBehaviour {
         
         if (currentLineText.Length > 0) {
             currentLineText         = currentLineText.Trim();
-            UIListItem newItem      = list.CreateItem(stringItemPrefab, currentLineText) as UIListItem;
+            list.CreateItem(stringItemPrefab, currentLineText);
         }
     }
 }
