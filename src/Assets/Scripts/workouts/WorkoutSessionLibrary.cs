@@ -198,52 +198,52 @@ public class WorkoutSessionLibrary
 	
 	public void persistCustomSessions()
 	{
-	    ArrayList list = new ArrayList();
+	    ArrayList sessionList = new ArrayList();
         for (int j = 0; j < customSessions_.Count; j++)
         {
-            Hashtable h = new Hashtable();
-            h.Add("name", customSessions_[j].name);
-            h.Add("scratch_name", customSessions_[j].scratchName);
+            Hashtable sessionHash = new Hashtable();
+            sessionHash.Add("name", customSessions_[j].name);
+            sessionHash.Add("scratch_name", customSessions_[j].scratchName);
             
-            ArrayList list2 = new ArrayList();
+            ArrayList exerciseList = new ArrayList();
             for (int k = 0; k < customSessions_[j].exercises.Count; k++)
             {
-                Hashtable h2 = new Hashtable();
-                h2.Add("name", string.Empty);
-                h2.Add("selectedduration", (int)customSessions_[j].exercises[k].selectedDuration);
-                h2.Add("pauseduration", (int)customSessions_[j].exercises[k].pauseDuration);
+                Hashtable exerciseHash = new Hashtable();
+                exerciseHash.Add("name", string.Empty);
+                exerciseHash.Add("selectedduration", (int)customSessions_[j].exercises[k].selectedDuration);
+                exerciseHash.Add("pauseduration", (int)customSessions_[j].exercises[k].pauseDuration);
                 
                 for (int l = 0; l < customSessions_[j].exercises[k].steps.Count; l++)
                 {
                     if (customSessions_[j].exercises[k].steps[l] is InhaleActivity)
                     {
-                        h2["inhale"] = customSessions_[j].exercises[k].steps[l].ratio;
+                        exerciseHash["inhale"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                     
                     if (customSessions_[j].exercises[k].steps[l] is InhaleRetainActivity)
                     {
-                        h2["inhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
+                        exerciseHash["inhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                 
                     if (customSessions_[j].exercises[k].steps[l] is ExhaleActivity)
                     {
-                        h2["exhale"] = customSessions_[j].exercises[k].steps[l].ratio;
+                        exerciseHash["exhale"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
 
                     if (customSessions_[j].exercises[k].steps[l] is ExhaleRetainActivity)
                     {
-                        h2["exhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
+                        exerciseHash["exhaleretain"] = customSessions_[j].exercises[k].steps[l].ratio;
                     }
                 }
                 
-                list2.Add(h2);
+                exerciseList.Add(exerciseHash);
             }
             
-            h.Add("exercises", list2);
-            list.Add(h);
+            sessionHash.Add("exercises", exerciseList);
+            sessionList.Add(sessionHash);
         }
         
-        string strJson = LitJson.JsonMapper.ToJson(list);
+        string strJson = LitJson.JsonMapper.ToJson(sessionList);
         UserOptionsManager.sharedManager.customSessions = strJson;
     }
 	
@@ -456,51 +456,51 @@ public class WorkoutSessionLibrary
 
     private WorkoutSession createStockYogaEasySession()
     {		
-		int i = 6;
+		int reps = 6;
 		float preDelay = GameObject.Find("Application").GetComponent<ApplicationController>().exerciseDelay;
 		
         WorkoutSession session = new WorkoutSession();
         session.name = "Stock Yoga";
         session.scratchName = session.name;
-		session.exercises.Add(createYogaExercise("squat", i, 1,  2.5f, 5.0f+preDelay, 3, 0, 3, 0) );		
-		session.exercises.Add(createYogaExercise("leg_lift", i, 1, 8f, 8f+preDelay, 3, 0, 3, 0) );		
-		session.exercises.Add(createYogaExercise("triangle", i, 2,  2f, 4.0f+preDelay, 3, 0, 4, 0) );		
-		session.exercises.Add(createYogaExercise("downward_dog", i, 1, 4f, 4f+preDelay, 4, 0, 4, 0) );		
-        session.exercises.Add(createYogaExercise("bridge", i, 1, 5f, 8f+preDelay, 4, 0, 4, 0) );		
-        session.exercises.Add(createYogaExercise("forward_bend", i, 1, 3f, 5f+preDelay, 4, 0, 4, 0) );
-        session.exercises.Add(createYogaExercise("floor_twist", i, 2, 5f, 10f, 3, 0, 4, 0) );		
+		session.exercises.Add(createYogaExercise("squat", reps, 1,  2.5f, 5.0f+preDelay, 3, 0, 3, 0) );		
+		session.exercises.Add(createYogaExercise("leg_lift", reps, 1, 8f, 8f+preDelay, 3, 0, 3, 0) );		
+		session.exercises.Add(createYogaExercise("triangle", reps, 2,  2f, 4.0f+preDelay, 3, 0, 4, 0) );		
+		session.exercises.Add(createYogaExercise("downward_dog", reps, 1, 4f, 4f+preDelay, 4, 0, 4, 0) );		
+        session.exercises.Add(createYogaExercise("bridge", reps, 1, 5f, 8f+preDelay, 4, 0, 4, 0) );		
+        session.exercises.Add(createYogaExercise("forward_bend", reps, 1, 3f, 5f+preDelay, 4, 0, 4, 0) );
+        session.exercises.Add(createYogaExercise("floor_twist", reps, 2, 5f, 10f, 3, 0, 4, 0) );		
 	    return session;
     }
 
     private WorkoutSession createStockYogaMediumSession()
     {
-		int i = 6;
+		int reps = 6;
 		WorkoutSession session = new WorkoutSession();
         session.name = "Stock Yoga";
         session.scratchName = session.name;
-		session.exercises.Add(createYogaExercise("squat", i, 1, 2.5f, 5f, 4, 2, 4, 0) );		
-		session.exercises.Add(createYogaExercise("leg_lift", i, 1, 8f, 8f, 4, 2, 5, 0) );		
-		session.exercises.Add(createYogaExercise("triangle", i, 2, 2f, 4f, 4, 3, 6, 0) );		
-		session.exercises.Add(createYogaExercise("downward_dog", i, 1, 4f, 4f, 4, 2, 4, 0) );		
-        session.exercises.Add(createYogaExercise("bridge", i, 1, 5f, 8f, 4, 3, 5, 0) );		
-        session.exercises.Add(createYogaExercise("forward_bend", i, 1, 3f, 5f, 4, 2, 6, 0) );
-        session.exercises.Add(createYogaExercise("floor_twist", i, 2, 5f, 8f, 4, 2, 4, 0) );		
+		session.exercises.Add(createYogaExercise("squat", reps, 1, 2.5f, 5f, 4, 2, 4, 0) );		
+		session.exercises.Add(createYogaExercise("leg_lift", reps, 1, 8f, 8f, 4, 2, 5, 0) );		
+		session.exercises.Add(createYogaExercise("triangle", reps, 2, 2f, 4f, 4, 3, 6, 0) );		
+		session.exercises.Add(createYogaExercise("downward_dog", reps, 1, 4f, 4f, 4, 2, 4, 0) );		
+        session.exercises.Add(createYogaExercise("bridge", reps, 1, 5f, 8f, 4, 3, 5, 0) );		
+        session.exercises.Add(createYogaExercise("forward_bend", reps, 1, 3f, 5f, 4, 2, 6, 0) );
+        session.exercises.Add(createYogaExercise("floor_twist", reps, 2, 5f, 8f, 4, 2, 4, 0) );		
 		return session;
     }
 
     private WorkoutSession createStockYogaHardSession()
     {
-		int i = 7;
+		int reps = 7;
 		WorkoutSession session = new WorkoutSession();
         session.name = "Stock Yoga";
         session.scratchName = session.name;
-		session.exercises.Add(createYogaExercise("squat", i, 1, 2.5f, 5f, 4, 2, 4, 2) );		
-		session.exercises.Add(createYogaExercise("leg_lift", i, 1, 8f, 8f, 4, 2, 5, 2) );		
-		session.exercises.Add(createYogaExercise("triangle", i, 2, 2f, 4f, 4, 3, 6, 2) );		
-		session.exercises.Add(createYogaExercise("downward_dog", i, 1, 4f, 4f, 4, 2, 4, 2) );		
-        session.exercises.Add(createYogaExercise("bridge", i, 1, 5f, 8f, 4, 3, 5, 2) );		
-        session.exercises.Add(createYogaExercise("forward_bend", i, 1, 3f, 5f, 4, 2, 6, 2) );
-        session.exercises.Add(createYogaExercise("floor_twist", i, 2, 5f, 8f, 4, 2, 4, 2) );	
+		session.exercises.Add(createYogaExercise("squat", reps, 1, 2.5f, 5f, 4, 2, 4, 2) );		
+		session.exercises.Add(createYogaExercise("leg_lift", reps, 1, 8f, 8f, 4, 2, 5, 2) );		
+		session.exercises.Add(createYogaExercise("triangle", reps, 2, 2f, 4f, 4, 3, 6, 2) );		
+		session.exercises.Add(createYogaExercise("downward_dog", reps, 1, 4f, 4f, 4, 2, 4, 2) );		
+        session.exercises.Add(createYogaExercise("bridge", reps, 1, 5f, 8f, 4, 3, 5, 2) );		
+        session.exercises.Add(createYogaExercise("forward_bend", reps, 1, 3f, 5f, 4, 2, 6, 2) );
+        session.exercises.Add(createYogaExercise("floor_twist", reps, 2, 5f, 8f, 4, 2, 4, 2) );	
         return session;
     }
 

@@ -300,8 +300,8 @@ public class ApplicationController : MonoBehaviour {
 
     public static void DisplayInterstitalAds()
     {
-        bool e = AdMobAndroid.isInterstitalReady();
-        Debug.Log("is interstitial ready? " + e);
+        bool ready = AdMobAndroid.isInterstitalReady();
+        Debug.Log("is interstitial ready? " + ready);
 
         AdMobAndroid.displayInterstital();
     }

@@ -264,9 +264,9 @@ public class InfoViewController : MonoBehaviour
     private void feedsHadAnError(string error) 
     {
         LanguagePack language = GameObject.Find ("Application").GetComponent<ApplicationController>().activeLanguage;
-        Dictionary<string, string> tmp = new Dictionary<string, string>();
-        tmp["error"] = error;
-        blogPosts.Add (tmp);
+        Dictionary<string, string> errorPost = new Dictionary<string, string>();
+        errorPost["error"] = error;
+        blogPosts.Add (errorPost);
         blogLoading_ = false;
         
         UIScrollList scroller = blogPanel.transform.FindChild("TextScroller").GetComponent<UIScrollList>();

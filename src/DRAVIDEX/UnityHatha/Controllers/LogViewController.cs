@@ -46,12 +46,12 @@ public class LogViewController : MonoBehaviour
         monthLabel.Text = months_[today.Month] + " " + today.Year;
         
         DateTime firstDayOfCurrentMonth = new DateTime(today.Year, today.Month, 1);
-        DateTime secondDayOfCurrentMonth = new DateTime(today.Year, 
+        DateTime lastDayOfCurrentMonth = new DateTime(today.Year, 
                                                         today.Month, 1).AddMonths(1).AddDays(-1);
 
         GameObject numberContainer = gameObject.transform.FindChild("DayNumbers").gameObject;
         GameObject countContainer = gameObject.transform.FindChild("DayCounts").gameObject;
-        int word = 0;
+        int cell = 0;
         int counter = 0;
         string current = string.Empty;
         int offsetCount = 1;
@@ -69,7 +69,7 @@ public class LogViewController : MonoBehaviour
                     countTarget.GetComponent<SpriteText>().Text = "*";
                     countTarget.GetComponent<SpriteText>().renderer.material.color = col;
                     
-                    numberTarget.GetComponent<SpriteText>().Text = ((counter == 0)&&(word<(int)firstDayOfCurrentMonth.DayOfWeek))||(counter>=secondDayOfCurrentMonth.Day)?string.Empty:(++counter).ToString();
+                    numberTarget.GetComponent<SpriteText>().Text = ((counter == 0)&&(cell<(int)firstDayOfCurrentMonth.DayOfWeek))||(counter>=lastDayOfCurrentMonth.Day)?string.Empty:(++counter).ToString();
                     
                     // first and last days highlight
                     Color orig = numberTarget.GetComponent<SpriteText>().renderer.material.color;
@@ -77,22 +77,22 @@ public class LogViewController : MonoBehaviour
                     // nothing there
                     if (numberTarget.GetComponent<SpriteText>().Text.Length == 0) {
                         // before the month
-                        if (word < (int)firstDayOfCurrentMonth.DayOfWeek) {
-                            int offset = (int)(firstDayOfCurrentMonth.DayOfWeek) - word;
+                        if (cell < (int)firstDayOfCurrentMonth.DayOfWeek) {
+                            int offset = (int)(firstDayOfCurrentMonth.DayOfWeek) - cell;
                             DateTime aDay = firstDayOfCurrentMonth.AddDays(-offset);
                             string dateKey = aDay.Day.ToString("00") + aDay.Month.ToString() + aDay.Year.ToString();
                             numberTarget.GetComponent<SpriteText>().Text = aDay.Day.ToString();
                             numberTarget.GetComponent<SpriteText>().renderer.material.color = new Color(orig.r, orig.g, orig.b, 0.2f);
                             
                             countTarget.GetComponent<SpriteText>().Text = WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString()=="0"?string.Empty:WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString();
-                        } else if (counter >= secondDayOfCurrentMonth.Day) {
+                        } else if (counter >= lastDayOfCurrentMonth.Day) {
                             // after the month, dim it
                             numberTarget.GetComponent<SpriteText>().renderer.material.color = new Color(orig.r, orig.g, orig.b, 0.2f);
                             numberTarget.GetComponent<SpriteText>().Text = offsetCount.ToString();
                             offsetCount++;
                             
                             // after the month
-                            DateTime aDay = secondDayOfCurrentMonth.AddDays(offsetCount - 1);
+                            DateTime aDay = lastDayOfCurrentMonth.AddDays(offsetCount - 1);
                             string dateKey = aDay.Day.ToString("00") + aDay.Month.ToString() + aDay.Year.ToString();
                             countTarget.GetComponent<SpriteText>().Text = WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString()=="0"?string.Empty:WorkoutLog.getCurrentCount(dateKey, WorkoutLog.getLogData()).ToString();
                         }
@@ -106,7 +106,7 @@ public class LogViewController : MonoBehaviour
 
                     }
                 }
-                word++;
+                cell++;
             }
         }
         

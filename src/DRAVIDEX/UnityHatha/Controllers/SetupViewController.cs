@@ -183,11 +183,11 @@ public class SetupViewController : MonoBehaviour {
     }
     
     private void setModeForPose(string mode) {
-        Color d = new Color(1f,1f,1f,0.3f);
-        Color e = new Color(1f,1f,1f,1f);
+        Color dimmedC = new Color(1f,1f,1f,0.3f);
+        Color activeC = new Color(1f,1f,1f,1f);
         
-        beginnerPoseMode.renderer.material.color = (mode == "beginner") ? e : d;
-        normalPoseMode.renderer.material.color = (mode == "normal") ? e : d;
+        beginnerPoseMode.renderer.material.color = (mode == "beginner") ? activeC : dimmedC;
+        normalPoseMode.renderer.material.color = (mode == "normal") ? activeC : dimmedC;
     }
     
     private void didSelectBeginnerPoseMode() {
