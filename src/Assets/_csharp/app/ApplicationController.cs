@@ -150,7 +150,6 @@ public class ApplicationController : MonoBehaviour {
         return options;
     }
 
-    // vc:5
     string getAppUniqueId() {
         string retVal = PlayerPrefs.GetString("instanceid", Guid.NewGuid().ToString());    //an Android device could have a "null" for the getDeviceId()
         PlayerPrefs.SetString("instanceid", retVal);
@@ -221,15 +220,12 @@ public class ApplicationController : MonoBehaviour {
     }
     #region Camera Control notifications
 
-    // vc:2.2
     void didSelectCameraLeft() {
         notificationTarget.BroadcastMessage("cameraAngleWasDecremented", null, SendMessageOptions.DontRequireReceiver);
     }
-    // vc:2.2
     void didSelectCameraRight() {
         notificationTarget.BroadcastMessage("cameraAngleWasIncremented", null, SendMessageOptions.DontRequireReceiver);
     }
-    // vc:2.2
     void didSelectCameraReset() {
         notificationTarget.BroadcastMessage("cameraAngleWasReset", null, SendMessageOptions.DontRequireReceiver);
     }
@@ -238,11 +234,9 @@ public class ApplicationController : MonoBehaviour {
 
     #region Skip notifications
 
-    // vc:2.2
     void skipPrevButtonWasSelected() {
         workoutProcessor_.skipPrevExercise();
     }
-    // vc:2.2
     void skipNextButtonWasSelected() {
         workoutProcessor_.skipNextExercise();
     }
@@ -308,7 +302,6 @@ public class ApplicationController : MonoBehaviour {
 
     #region Workout action notifications
 
-    // vc:2.2
     public void beginButtonWasSelected()
     {
         RequestInterstitalAds();
@@ -316,14 +309,12 @@ public class ApplicationController : MonoBehaviour {
             workoutProcessor_.begin(activeWorkout, 0);
         }
     }
-    // vc:2.2
     public void pauseButtonWasSelected() {
         DisplayInterstitalAds();     
         if (activeWorkout != null && workoutProcessor_.processingState == WorkoutProcessingState.inprocess) {
             workoutProcessor_.pause();
         }
     }
-    // vc:2.2
     public void resumeButtonWasSelected()
     {
         RequestInterstitalAds();
@@ -331,7 +322,6 @@ public class ApplicationController : MonoBehaviour {
             workoutProcessor_.resume();
         }
     }
-    // vc:2.2
     public void stopButtonWasSelected() {
         DisplayInterstitalAds();
         if (activeWorkout != null) {
@@ -367,7 +357,6 @@ public class ApplicationController : MonoBehaviour {
     #endregion
 
     #region Session change notifications
-    // vc:2.2
     public void poseModeDidChangeForExerciseAtIndex(WorkoutExercise ex, int index, int mode) {
         int[] modes = UserOptionsManager.sharedManager.exerciseModes;
         modes[index] = mode;
@@ -377,14 +366,13 @@ public class ApplicationController : MonoBehaviour {
                                                                                      UserOptionsManager.sharedManager.exerciseModes);
         
     }
-    // vc:2.2
     public void breathingDifficultyDidChange(int level) {
         UserOptionsManager.sharedManager.breathingDifficulty = level;
         activeSession =
             WorkoutSessionLibrary.sharedManager.sessionWithDifficultyAndExerciseMode(level, UserOptionsManager.sharedManager.exerciseModes);
     }
 
-    // vc:2.2 - don't change the activeSession if selecting a different difficulty of workout
+    // don't change the activeSession if selecting a different difficulty of workout
     public void workoutLevelDidChange(int level) {
         UserOptionsManager.sharedManager.workoutLevel = level;
     }

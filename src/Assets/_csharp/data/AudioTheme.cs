@@ -1,4 +1,4 @@
-// vc:2.2 - music not working with prefs change
+// music not working with prefs change
 public class AudioTheme { 
     private AudioTheme() { 
         themeName_ = "defaultThemeName"; 
